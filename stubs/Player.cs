@@ -44,13 +44,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: a scene loaded by the last frame, the host's input events, then Start, FixedUpdate,
+        /// One frame: a scene loaded by the last frame, Start, the host's input events, then FixedUpdate,
         /// Update and, on the camera's object, OnRenderImage.
         /// </summary>
         public static void Frame(Action events)
         {
             if (pending != null)
                 Load(pending);
+            foreach (MonoBehaviour behaviour in Behaviours(true).Where(b => !b.started))
+            {
+                behaviour.started = true;
+                Send(behaviour, "Start");
+            }
             try
             {
                 events();
@@ -58,11 +63,6 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Debug.LogException(e);
-            }
-            foreach (MonoBehaviour behaviour in Behaviours(true).Where(b => !b.started))
-            {
-                behaviour.started = true;
-                Send(behaviour, "Start");
             }
             Each("FixedUpdate");
             Each("Update");
