@@ -129,11 +129,11 @@ public class ColourChanger : MonoBehaviour
     {
         try
         {
-            // Each pair of hex digits maps to 0..255/256, e.g. "FF" gives about 0.996, never quite
-            // 1; setting the slider value can fire its changed handler too.
-            rayTracingMaster.ry1 = ry1Slider.value = Convert.ToInt32(outsideInput.text.Substring(0, 2), 16) / 256f;
-            rayTracingMaster.gy1 = gy1Slider.value = Convert.ToInt32(outsideInput.text.Substring(2, 2), 16) / 256f;
-            rayTracingMaster.by1 = by1Slider.value = Convert.ToInt32(outsideInput.text.Substring(4, 2), 16) / 256f;
+            // Each pair of hex digits maps to 0..1, e.g. "FF" gives 1; setting the slider value can
+            // fire its changed handler too.
+            rayTracingMaster.ry1 = ry1Slider.value = Convert.ToInt32(outsideInput.text.Substring(0, 2), 16) / 255f;
+            rayTracingMaster.gy1 = gy1Slider.value = Convert.ToInt32(outsideInput.text.Substring(2, 2), 16) / 255f;
+            rayTracingMaster.by1 = by1Slider.value = Convert.ToInt32(outsideInput.text.Substring(4, 2), 16) / 255f;
         }
         catch (Exception e)
         {
@@ -145,9 +145,9 @@ public class ColourChanger : MonoBehaviour
     {
         try
         {
-            rayTracingMaster.ry2 = ry2Slider.value = Convert.ToInt32(middleInput.text.Substring(0, 2), 16) / 256f;
-            rayTracingMaster.gy2 = gy2Slider.value = Convert.ToInt32(middleInput.text.Substring(2, 2), 16) / 256f;
-            rayTracingMaster.by2 = by2Slider.value = Convert.ToInt32(middleInput.text.Substring(4, 2), 16) / 256f;
+            rayTracingMaster.ry2 = ry2Slider.value = Convert.ToInt32(middleInput.text.Substring(0, 2), 16) / 255f;
+            rayTracingMaster.gy2 = gy2Slider.value = Convert.ToInt32(middleInput.text.Substring(2, 2), 16) / 255f;
+            rayTracingMaster.by2 = by2Slider.value = Convert.ToInt32(middleInput.text.Substring(4, 2), 16) / 255f;
         }
         catch (Exception e)
         {
@@ -159,9 +159,9 @@ public class ColourChanger : MonoBehaviour
     {
         try
         {
-            rayTracingMaster.ry3 = ry3Slider.value = Convert.ToInt32(insideInput.text.Substring(0, 2), 16) / 256f;
-            rayTracingMaster.gy3 = gy3Slider.value = Convert.ToInt32(insideInput.text.Substring(2, 2), 16) / 256f;
-            rayTracingMaster.by3 = by3Slider.value = Convert.ToInt32(insideInput.text.Substring(4, 2), 16) / 256f;
+            rayTracingMaster.ry3 = ry3Slider.value = Convert.ToInt32(insideInput.text.Substring(0, 2), 16) / 255f;
+            rayTracingMaster.gy3 = gy3Slider.value = Convert.ToInt32(insideInput.text.Substring(2, 2), 16) / 255f;
+            rayTracingMaster.by3 = by3Slider.value = Convert.ToInt32(insideInput.text.Substring(4, 2), 16) / 255f;
         }
         catch (Exception e)
         {

@@ -148,14 +148,15 @@ public class MoveCamera : MonoBehaviour
         if (FPSMode)
         {
             // Ten percent dead band around targetFPS stops the depth from oscillating; steps are
-            // 1% of maxIter, so below 100 the integer step is 0 and depth stops adapting.
-            if (fps > targetFPS + targetFPS / 10 && maxIter + maxIter / 100 < maxIterCap)
+            // 1% of maxIter, and at least 1.
+            int step = Math.Max(1, maxIter / 100);
+            if (fps > targetFPS + targetFPS / 10 && maxIter + step < maxIterCap)
             {
-                maxIter += maxIter / 100;
+                maxIter += step;
             }
-            else if (fps < targetFPS - targetFPS / 10 && maxIter - maxIter / 100 > 0)
+            else if (fps < targetFPS - targetFPS / 10 && maxIter - step > 0)
             {
-                maxIter -= maxIter / 100;
+                maxIter -= step;
             }
         }
         

@@ -17,7 +17,7 @@ public static class SaveLoadHighscore
     }
 
     /// <summary>
-    /// Returns null when no file exists; callers that read a field straight away then throw.
+    /// Returns null when no file exists.
     /// </summary>
     public static HighscoreData LoadData(string pathEnd)
     {

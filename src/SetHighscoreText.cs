@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class SetHighscoreText : MonoBehaviour
@@ -6,7 +7,7 @@ public class SetHighscoreText : MonoBehaviour
     private void Awake()
     {
         // Same two-decimal padding as the latest score, e.g. 12.3 shows "12.30".
-        string highscoreString =  Math.Round(SaveLoadHighscore.LoadData("/Highscore.dat").highscore, 2).ToString();
+        string highscoreString =  Math.Round(SaveLoadHighscore.LoadData("/Highscore.dat")?.highscore ?? 0, 2).ToString(CultureInfo.InvariantCulture);
 
         if (highscoreString.Split(".").Length != 1)
         {
