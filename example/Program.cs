@@ -148,6 +148,7 @@ public static class Program
         Fill(colour, panel.transform, master);
         typeof(ColourChanger).GetField("partsToMove", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(colour, panel);
         typeof(ColourChanger).GetField("moveCamera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(colour, move);
+        // The toggle that shows the panel stands outside it.
         Find("activeToggle").transform.parent = canvas;
         Wire(colour, "activeToggle", "ToggleColourChangerUI");
         Wire(colour, "centreColourPicker", "ChangeCenterColour");

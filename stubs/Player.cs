@@ -23,7 +23,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static List<GameObject> objects = new List<GameObject>();
         public static string scene;
-        public static string pending;
+        internal static string pending;
         public static bool quit;
 
         /// <summary>

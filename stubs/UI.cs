@@ -2,21 +2,26 @@
 // A value set in code fires onValueChanged when it changes, as Unity's does; the host's part fires
 // an input field's events. Unity is not on these machines; only the members called are here.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
-    public class Slider : MonoBehaviour
+    /// <summary>
+    /// The stand-in's own base for a control's value: setting another value fires onValueChanged.
+    /// </summary>
+    public class ValueControl<T> : MonoBehaviour
     {
-        private float current;
-        public Action<float> onValueChanged;
+        private T current;
+        public Action<T> onValueChanged;
 
-        public float value
+        protected T Current
         {
             get => current;
             set
             {
-                if (current == value)
+                if (EqualityComparer<T>.Default.Equals(current, value))
                     return;
                 current = value;
                 onValueChanged?.Invoke(value);
@@ -24,24 +29,16 @@ namespace UnityEngine.UI
         }
     }
 
+    public class Slider : ValueControl<float>
+    {
+        public float value { get => Current; set => Current = value; }
+    }
+
     public class Image : MonoBehaviour { }
 
-    public class Toggle : MonoBehaviour
+    public class Toggle : ValueControl<bool>
     {
-        private bool on;
-        public Action<bool> onValueChanged;
-
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                if (on == value)
-                    return;
-                on = value;
-                onValueChanged?.Invoke(value);
-            }
-        }
+        public bool isOn { get => Current; set => Current = value; }
     }
 }
 
@@ -54,22 +51,9 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : MonoBehaviour
+    public class TMP_Dropdown : ValueControl<int>
     {
-        private int current;
-        public Action<int> onValueChanged;
-
-        public int value
-        {
-            get => current;
-            set
-            {
-                if (current == value)
-                    return;
-                current = value;
-                onValueChanged?.Invoke(value);
-            }
-        }
+        public int value { get => Current; set => Current = value; }
     }
 
     public class TMP_InputField : MonoBehaviour

@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Each test drives the example's scenes frame by frame, from a fresh start: the view, the input and
-/// the scene are static, and the data folder is a new temporary "Fractal visualiser".
+/// the scene are static, and the data folder is an emptied temporary "Fractal visualiser".
 /// </summary>
 public class JobTests
 {
@@ -18,7 +18,10 @@ public class JobTests
 
     public JobTests()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Fractal visualiser");
+        string data = Path.Combine(Path.GetTempPath(), "fractal-tests", "Fractal visualiser");
+        if (Directory.Exists(data))
+            Directory.Delete(data, true);
+        Application.persistentDataPath = data;
         saveFile = Application.persistentDataPath + "/Highscore.dat";
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         MoveCamera.zoom = MoveCamera.minZoom;
