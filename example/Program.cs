@@ -145,9 +145,7 @@ public static class Program
 
         ColourChanger colour = move.UICanvas.GetComponent<ColourChanger>();
         GameObject panel = UI("partsToMove", canvas, typeof(RectTransform));
-        Fill(colour, panel.transform, master);
-        typeof(ColourChanger).GetField("partsToMove", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(colour, panel);
-        typeof(ColourChanger).GetField("moveCamera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(colour, move);
+        Fill(colour, panel.transform, master, panel, move);
         // The toggle that shows the panel stands outside it.
         Find("activeToggle").transform.parent = canvas;
         Wire(colour, "activeToggle", "ToggleColourChangerUI");
@@ -201,15 +199,15 @@ public static class Program
     }
 
     /// <summary>
-    /// As the inspector would: the serialized RayTracingMaster field gets the master, and each
-    /// serialized UI field an object of its own under parent, named as the field.
+    /// As the inspector would: each serialized field gets the given object of its type, or, for a UI
+    /// field, an object of its own under parent, named as the field.
     /// </summary>
-    private static void Fill(MonoBehaviour target, Transform parent, RayTracingMaster master)
+    private static void Fill(MonoBehaviour target, Transform parent, params object[] given)
     {
         foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.IsDefined(typeof(SerializeField))))
         {
-            if (field.FieldType == typeof(RayTracingMaster))
-                field.SetValue(target, master);
+            if (Array.Find(given, field.FieldType.IsInstanceOfType) is object value)
+                field.SetValue(target, value);
             else if (field.FieldType.Namespace is "UnityEngine.UI" or "TMPro")
                 field.SetValue(target, UI(field.Name, parent, field.FieldType == typeof(TMP_Text) ? typeof(TextMeshProUGUI) : field.FieldType).GetComponent(field.FieldType));
         }
