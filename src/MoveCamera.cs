@@ -62,6 +62,10 @@ public class MoveCamera : MonoBehaviour
     public static int maxIter = 300;
 
     private Vector2 lastMousePos;
+    /// <summary>
+    /// Scroll gathered over the frames since the last fixed tick, so each scroll step zooms once.
+    /// </summary>
+    private float scrollDelta;
 
     private void Awake()
     {
@@ -117,7 +121,8 @@ public class MoveCamera : MonoBehaviour
     { 
         // Scroll wheel is weighted 1.5 times against the zoom keys; a delta of zero leaves zoom
         // unchanged.
-        float deltaZoom = movementZoom.ReadValue<float>() + (Input.mouseScrollDelta.y * 1.5f);
+        float deltaZoom = movementZoom.ReadValue<float>() + (scrollDelta * 1.5f);
+        scrollDelta = 0f;
         // The step is accepted only when it stays strictly inside the bounds; otherwise zoom snaps
         // to the bound it would cross.
         if (zoom * Pow(zoomMultiplier, deltaZoom) > minZoom && zoom * Pow(zoomMultiplier, deltaZoom) < maxZoom)
@@ -200,7 +205,7 @@ public class MoveCamera : MonoBehaviour
         }
         UICanvas.GetComponent<Canvas>().enabled = UIOn;
 
-        if (screenshot.IsPressed())
+        if (screenshot.WasPressedThisFrame())
         {
             rayTracingMaster.SaveImage();
         }
@@ -234,5 +239,6 @@ public class MoveCamera : MonoBehaviour
         // under the mouse.
         x += ((Input.mousePosition.x - ((float)Screen.width / 2)) * Input.mouseScrollDelta.y * scrollMovementMultiplier) / (zoom * 100000);
         y += ((Input.mousePosition.y - ((float)Screen.height / 2)) * Input.mouseScrollDelta.y * scrollMovementMultiplier) / (zoom * 100000);
+        scrollDelta += Input.mouseScrollDelta.y;
     }
 }

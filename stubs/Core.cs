@@ -108,6 +108,11 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
+
+        /// <summary>
+        /// The stand-in's textures hold no native memory, so there is nothing to free.
+        /// </summary>
+        public static void Destroy(Texture2D texture) { }
     }
 
     public class Canvas : Behaviour { }

@@ -52,9 +52,11 @@ public class JobTests
         Assert.Contains("ZoomText=1 ", Program.Frame("<Keyboard>/e"));
         Assert.Equal(0.125, MoveCamera.zoom, 6);
         Program.Frame("mouse=740,360 scroll=1");
-        double zoom = 0.125 * Math.Pow(1.25, 1.5);
-        Assert.Equal(zoom, MoveCamera.zoom, 5);
-        Assert.Equal(100 * Program.Get<MoveCamera>("Main Camera").scrollMovementMultiplier / (zoom * 100000), MoveCamera.x, 6);
+        Assert.Equal(100 * Program.Get<MoveCamera>("Main Camera").scrollMovementMultiplier / (0.125 * 100000), MoveCamera.x, 6);
+        // The wheel's step zooms at the next fixed tick, once.
+        Program.Frame("");
+        Program.Frame("");
+        Assert.Equal(0.125 * Math.Pow(1.25, 1.5), MoveCamera.zoom, 5);
     }
 
     [Theory]
