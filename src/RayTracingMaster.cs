@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using TMPro;
-using UnityEngine.Diagnostics;
 
 public class RayTracingMaster : MonoBehaviour
 {

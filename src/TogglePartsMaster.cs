@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using TMPro;
-using System.Runtime.CompilerServices;
 
 
 /// <summary>

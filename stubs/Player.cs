@@ -187,11 +187,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.Diagnostics
-{
-    /// <summary>
-    /// Unity's diagnostics utilities; the scripts only import the namespace.
-    /// </summary>
-    public static class Utils { }
-}
