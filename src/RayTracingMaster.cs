@@ -110,11 +110,11 @@ public class RayTracingMaster : MonoBehaviour
     public void SaveImage()
     {
         Texture2D tex = toTexture2D(_target);
-        byte[] _bytes = tex.EncodeToPNG();
+        byte[] bytes = tex.EncodeToPNG();
         Destroy(tex);
         // The path climbs one folder above persistentDataPath; the date parts are not zero-padded,
         // so names may not sort in time order.
-        System.IO.File.WriteAllBytes(Application.persistentDataPath + string.Format("/../Fractal visualiser/Mandelbrot {0}-{1}-{2} {3}-{4}-{5}.png",DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day,DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second) , _bytes);
+        System.IO.File.WriteAllBytes(Application.persistentDataPath + string.Format("/../Fractal visualiser/Mandelbrot {0}-{1}-{2} {3}-{4}-{5}.png",DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day,DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second) , bytes);
     }
     private void InitRenderTexture()
     {

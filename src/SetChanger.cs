@@ -21,7 +21,7 @@ public class SetChanger : MonoBehaviour
     /// Order per slider is background, fill, handle, matching the child lookups in Start.
     /// </summary>
     private Image[] cSliderImages; //rl1, rr1, lh1, rl2, rr2, lh2
-    private TMP_Text[] cLables;
+    private TMP_Text[] cLabels;
 
     [SerializeField] private Slider zrSlider;
     [SerializeField] private TMP_Text zrSliderReadout;
@@ -31,7 +31,7 @@ public class SetChanger : MonoBehaviour
     [SerializeField] private TMP_Text ziLabel;
     private Slider[] zSliders;
     private Image[] zSliderImages;
-    private TMP_Text[] zLables;
+    private TMP_Text[] zLabels;
 
     public void switchSet()
     {
@@ -40,8 +40,8 @@ public class SetChanger : MonoBehaviour
         if (dropdown.value == 0) // the dropdown shows starting coords first
         {
             rayTracingMaster.cCoordinate = true;
-            TogglePartsMaster.toggleTexts(cLables, false);
-            TogglePartsMaster.toggleTexts(zLables, true);
+            TogglePartsMaster.toggleTexts(cLabels, false);
+            TogglePartsMaster.toggleTexts(zLabels, true);
             TogglePartsMaster.toggleImages(cSliderImages, false);
             TogglePartsMaster.toggleImages(zSliderImages, true);
             TogglePartsMaster.toggleSliders(cSliders, false);
@@ -50,8 +50,8 @@ public class SetChanger : MonoBehaviour
         else
         {
             rayTracingMaster.cCoordinate = false;
-            TogglePartsMaster.toggleTexts(cLables, true);
-            TogglePartsMaster.toggleTexts(zLables, false);
+            TogglePartsMaster.toggleTexts(cLabels, true);
+            TogglePartsMaster.toggleTexts(zLabels, false);
             TogglePartsMaster.toggleImages(cSliderImages, true);
             TogglePartsMaster.toggleImages(zSliderImages, false);
             TogglePartsMaster.toggleSliders(cSliders, true);
@@ -106,9 +106,9 @@ public class SetChanger : MonoBehaviour
         zSliderImages = new Image[] { zrSlider.transform.GetChild(0).GetComponent<Image>(), zrSlider.transform.GetChild(1).GetChild(0).GetComponent<Image>(), zrSlider.transform.GetChild(2).GetChild(0).GetComponent<Image>(), ziSlider.transform.GetChild(0).GetComponent<Image>(), ziSlider.transform.GetChild(1).GetChild(0).GetComponent<Image>(), ziSlider.transform.GetChild(2).GetChild(0).GetComponent<Image>()};
         TogglePartsMaster.toggleImages( cSliderImages, false);
         TogglePartsMaster.toggleImages( zSliderImages, true);
-        cLables = new TMP_Text[] { crLabel, crSliderReadout, ciLabel, ciSliderReadout };
-        zLables = new TMP_Text[] { zrLabel, zrSliderReadout, ziLabel, ziSliderReadout };
-        TogglePartsMaster.toggleTexts(cLables, false);
-        TogglePartsMaster.toggleTexts(zLables, true);
+        cLabels = new TMP_Text[] { crLabel, crSliderReadout, ciLabel, ciSliderReadout };
+        zLabels = new TMP_Text[] { zrLabel, zrSliderReadout, ziLabel, ziSliderReadout };
+        TogglePartsMaster.toggleTexts(cLabels, false);
+        TogglePartsMaster.toggleTexts(zLabels, true);
     }
 }
