@@ -116,8 +116,7 @@ public class ColourChanger : MonoBehaviour
 
     public void ToggleColourChangerUI()
     {
-        bool active = activeToggle.isOn;
-        partsToMove.gameObject.SetActive(active);
+        partsToMove.SetActive(activeToggle.isOn);
     }
 
     public void ChangeCenterColour()
@@ -185,7 +184,7 @@ public class ColourChanger : MonoBehaviour
     private void Start()
     {
         // Editor panel starts hidden until the toggle is turned on.
-        partsToMove.gameObject.SetActive(false);
+        partsToMove.SetActive(false);
     }
     
     /// <summary>

@@ -24,9 +24,7 @@ public static class SaveLoadHighscore
         string path = Application.persistentDataPath + pathEnd;
         if (File.Exists(path))
         {
-            HighscoreData data = JsonUtility.FromJson<HighscoreData>(File.ReadAllText(path));
-
-            return data;
+            return JsonUtility.FromJson<HighscoreData>(File.ReadAllText(path));
         }
         else
         {

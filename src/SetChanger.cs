@@ -96,8 +96,8 @@ public class SetChanger : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        cSliders = new Slider[] { crSlider.GetComponent<Slider>(), ciSlider.GetComponent<Slider>()};
-        zSliders = new Slider[] { zrSlider.GetComponent<Slider>(), ziSlider.GetComponent<Slider>()};
+        cSliders = new Slider[] { crSlider, ciSlider};
+        zSliders = new Slider[] { zrSlider, ziSlider};
         TogglePartsMaster.toggleSliders(cSliders, false);
         TogglePartsMaster.toggleSliders(zSliders, true);
         // Depends on child order: background first, then fill and handle each nested one level
