@@ -12,11 +12,11 @@ using Xunit;
 /// Each test drives the example's scenes frame by frame, from a fresh start: the view, the input and
 /// the scene are static, and the data folder is an emptied temporary "Fractal visualiser".
 /// </summary>
-public class JobTests
+public class FractalTests
 {
     private readonly string saveFile;
 
-    public JobTests()
+    public FractalTests()
     {
         string data = Path.Combine(Path.GetTempPath(), "fractal-tests", "Fractal visualiser");
         if (Directory.Exists(data))
